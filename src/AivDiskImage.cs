@@ -303,7 +303,7 @@ namespace DiskAccessLibrary
 
         public static RawDiskImage Create(string path, long size)
         {
-            return null;
+            return Create(path, size, AivDiskInitiation.DefaultBytesPerSector);
         }
         
         /// <summary>
