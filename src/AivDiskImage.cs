@@ -76,7 +76,7 @@ namespace DiskAccessLibrary
             Logger.WriteLogLine(string.Format("Setting disk serial number to [{0}]", (object)m_lSerialNumber), 0, true);
         }
 
-        public AivDiskImage(AivDiskInitiation aivDiskInit, ushort iDiskMntType, int nDiskIndex, int bytesPerSector) : this(aivDiskInit, iDiskMntType, bytesPerSector, false)
+        public AivDiskImage(AivDiskInitiation aivDiskInit, ushort iDiskMntType, int nDiskIndex, int bytesPerSector) : this(aivDiskInit, iDiskMntType, nDiskIndex, bytesPerSector, false)
         {
         }
         
@@ -92,6 +92,13 @@ namespace DiskAccessLibrary
             m_bytesRead = new int[1];
             m_ptrBuffAryRead = Marshal.AllocHGlobal(1048576);
             m_ptrInt32Read = Marshal.AllocHGlobal(sizeof(int));
+
+            long u64Sector = 0;
+            long u64Size = 0;
+            aivDiskInit.GetTotalSector(nDiskIndex, m_nDiskMountType, ref u64Sector, ref u64Size);
+            m_size = u64Sector * u64Size;
+            m_bytesPerSector = bytesPerSector;
+            m_lSerialNumber = (ulong)DateTime.Now.ToFileTime();
         }
 
         /// <summary>
