@@ -1,6 +1,8 @@
 using System;
 using System.Text;
+using System.Threading;
 using DiskAccessLibrary;
+using Microsoft.Win32;
 using Utilities;
 
 namespace AivDiskExample
@@ -21,6 +23,11 @@ namespace AivDiskExample
             AivDiskInitiation aivDiskInit = new AivDiskInitiation();
             if (args.Length > 2)
                 aivDiskInit.m_nFuncNum = int.Parse(args[2]);
+
+            // The aix file's size goes to FileSize0 under this key, which must exist.
+            aivDiskInit.m_targetRegLocation = "HKEY_LOCAL_MACHINE\\SOFTWARE\\AivDiskExample";
+            aivDiskInit.m_FileNuminReg = 0;
+            Registry.LocalMachine.CreateSubKey("SOFTWARE\\AivDiskExample").Close();
 
             AIVDISKINITPARAM initAivParams = new AIVDISKINITPARAM();
             initAivParams.strTargetName = "AivDiskExample";
@@ -48,6 +55,11 @@ namespace AivDiskExample
             disk.WriteSectors(1, sector);
             Console.WriteLine("Sector 1 after the write:");
             Logger.HexDumpLog(disk.ReadSectors(1, 1), 0, 16);
+
+            // The monitor writes the size once a second.
+            Thread.Sleep(2000);
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\AivDiskExample"))
+                Console.WriteLine("FileSize0 in the registry: {0}", key.GetValue("FileSize0"));
 
             disk.ReleaseLock();
             return 0;

@@ -64,7 +64,6 @@ namespace DiskAccessLibrary
         {
             Logger.WriteLogLine("Start monitoring the file size", LoggingLevel.Verbose, true);
 
-            m_bMonitorFile = false;
             while (m_bMonitorFile)
             {
                 if (m_fileToMonitor != "")
