@@ -21,20 +21,12 @@ namespace DiskAccessLibrary
     }
 
     /// <summary>
-    /// The block that opens an image: the same leading fields as NJACCESSIMAGEINFO, then what
-    /// to mount and how.
+    /// The block that opens an image: the fields of NJACCESSIMAGEINFO first, then what to mount
+    /// and how.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    public class NJAIPIMAGEINFO
+    public class NJAIPIMAGEINFO : NJACCESSIMAGEINFO
     {
-        public string wszBaseImageFolder;
-        public string wszImageFileFullPath;
-        public string wszImagePassword;
-        public string wszNetWorkUserName;
-        public string wszNetWorkPassword;
-        public string wszAIXFolderFullPath;
-        public string wszAixNetWorkUserName;
-        public string wszAixNetWorkPassword;
         public int iProductType;
         public int MountDiskCount;
         public int[] MountDiskIndexList;
