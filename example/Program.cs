@@ -25,9 +25,10 @@ namespace AivDiskExample
                 aivDiskInit.m_nFuncNum = int.Parse(args[2]);
 
             // The aix file's size goes to FileSize0 under this key, which must exist.
-            aivDiskInit.m_targetRegLocation = "HKEY_LOCAL_MACHINE\\SOFTWARE\\AivDiskExample";
+            string strSubKey = "SOFTWARE\\AivDiskExample";
+            aivDiskInit.m_targetRegLocation = "HKEY_LOCAL_MACHINE\\" + strSubKey;
             aivDiskInit.m_FileNuminReg = 0;
-            Registry.LocalMachine.CreateSubKey("SOFTWARE\\AivDiskExample").Close();
+            Registry.LocalMachine.CreateSubKey(strSubKey).Close();
 
             AIVDISKINITPARAM initAivParams = new AIVDISKINITPARAM();
             initAivParams.strTargetName = "AivDiskExample";
@@ -58,7 +59,7 @@ namespace AivDiskExample
 
             // The monitor writes the size once a second.
             Thread.Sleep(2000);
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\AivDiskExample"))
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(strSubKey))
                 Console.WriteLine("FileSize0 in the registry: {0}", key.GetValue("FileSize0"));
 
             disk.ReleaseLock();
