@@ -24,7 +24,7 @@ namespace DiskAccessLibrary
         public bool bDestroyingDisk = false;
         private bool m_isExclusiveLock;
         private bool m_isBlockwrite = false;
-        private bool m_isBlockRead = false;
+        private int m_isBlockRead = 0;
         private int m_nDiskIndex = -1;
         private ushort m_nDiskMountType = 1;
         private bool m_bIsReadOnly = false;
@@ -132,81 +132,81 @@ namespace DiskAccessLibrary
         public override byte[] ReadSectors(long sectorIndex, int sectorCount)
         {
             // write block until to make sure disk collision won't happen
-            int nCount = 0;
-            // Waits at most 500 × 10 ms, about 5 seconds, for another read to finish, then
-            // proceeds anyway.
-            while (m_isBlockRead)
+            // Waits for another read to finish, since all reads share one unmanaged buffer; the
+            // flag is taken in one step, so two reads never both see it free.
+            while (Interlocked.CompareExchange(ref m_isBlockRead, 1, 0) != 0)
             {
                 Logger.WriteLogLine("Read Block Collusion", 0, true);
                 Thread.Sleep(10);
-                nCount ++;
-                if (500 == nCount)
-                    break;
             }
             // Block reading until this function is done
-            m_isBlockRead = true;
-
-            uint buffSize = (uint)(sectorCount * BytesPerSector);
-            // Byte offset is sectorIndex × BytesPerSector, e.g. sector 10 at 512 bytes per sector
-            // gives offset 5120.
-            ulong u64Offset = ((ulong)sectorIndex * (ulong)BytesPerSector);            
-            byte[] aryBuffer = new byte[buffSize];
-            
-            // When the disk is being destroyed, a zero-filled array of the requested size is
-            // returned.
-            if (!bDestroyingDisk)
+            try
             {
-                CheckBoundaries(sectorIndex, sectorCount);
-
-                uint nCopied = 0;
-                // Reads go through the fixed 1 MiB unmanaged buffer one chunk at a time. 3000
-                // sectors × 512 = 1,536,000 bytes becomes chunks of 1,048,576 and 487,424 bytes.
-                do
+                uint buffSize = (uint)(sectorCount * BytesPerSector);
+                // Byte offset is sectorIndex × BytesPerSector, e.g. sector 10 at 512 bytes per sector
+                // gives offset 5120.
+                ulong u64Offset = ((ulong)sectorIndex * (ulong)BytesPerSector);            
+                byte[] aryBuffer = new byte[buffSize];
+            
+                // When the disk is being destroyed, a zero-filled array of the requested size is
+                // returned.
+                if (!bDestroyingDisk)
                 {
-                    ulong u64ChunkOffset = u64Offset + nCopied;
-                    int nTry = 0;
-                    // Up to six attempts per chunk; the loop ends after the first call that does
-                    // not throw.
+                    CheckBoundaries(sectorIndex, sectorCount);
+
+                    uint nCopied = 0;
+                    // Reads go through the fixed 1 MiB unmanaged buffer one chunk at a time. 3000
+                    // sectors × 512 = 1,536,000 bytes becomes chunks of 1,048,576 and 487,424 bytes.
                     do
                     {
-                        nTry++;
-                        try
+                        ulong u64ChunkOffset = u64Offset + nCopied;
+                        int nTry = 0;
+                        // Up to six attempts per chunk; the loop ends after the first call that does
+                        // not throw, and the sixth failure is passed on to the caller.
+                        do
                         {
-                            if (Logger.m_nLogLevel >= 2) 
-                                Logger.WriteLogLine(string.Format("--Read Block: DiskIndex[{5}], taskGuid[{6}],SectorIndex[0x{0:X}], SectorCount[0x{1:X}], u64OffsetBytes[0x{2:X}], SizeBytes[0x{3:X}], didReadBytes[0x{4:X}]", sectorIndex, sectorCount, u64ChunkOffset, 1048576, m_bytesRead[0], m_nDiskIndex,m_aivDiskInit.m_strThreadGUID), 2, true);
+                            nTry++;
+                            try
+                            {
+                                if (Logger.m_nLogLevel >= 2) 
+                                    Logger.WriteLogLine(string.Format("--Read Block: DiskIndex[{5}], taskGuid[{6}],SectorIndex[0x{0:X}], SectorCount[0x{1:X}], u64OffsetBytes[0x{2:X}], SizeBytes[0x{3:X}], didReadBytes[0x{4:X}]", sectorIndex, sectorCount, u64ChunkOffset, 1048576, m_bytesRead[0], m_nDiskIndex,m_aivDiskInit.m_strThreadGUID), 2, true);
 
-                            // The native call is always asked for a full 1 MiB; only the remaining
-                            // part is copied out below.
-                            m_aivDiskInit.refReadSecImageBytsLocal(m_aivDiskInit.m_strThreadGUID, m_nDiskMountType, m_nDiskIndex, u64ChunkOffset, m_ptrBuffAryRead, 1048576u, m_ptrInt32Read);
+                                // The native call is always asked for a full 1 MiB; only the remaining
+                                // part is copied out below.
+                                m_aivDiskInit.refReadSecImageBytsLocal(m_aivDiskInit.m_strThreadGUID, m_nDiskMountType, m_nDiskIndex, u64ChunkOffset, m_ptrBuffAryRead, 1048576u, m_ptrInt32Read);
 
-                            if (Logger.m_nLogLevel >= 2) Logger.WriteLogLine("--finish read", 2, true);                                                
+                                if (Logger.m_nLogLevel >= 2) Logger.WriteLogLine("--finish read", 2, true);                                                
 
-                        }
-                        catch (Exception)
-                        {
-                            Logger.WriteLogLine("Read failed, trying again.", 0, true);
-                            Logger.WriteLogLine(string.Format("FUNCTIONNUM:{5}, Guid:[{0}], nDiskInDex[{1}], offset [{2:X}], ImageFile:[{3}], Read Try:[{4}]", m_aivDiskInit.m_strThreadGUID, m_nDiskIndex, u64ChunkOffset, m_aivDiskInit.m_obNewImageInfo.wszImageFileFullPath, nTry, m_aivDiskInit.m_nFuncNum), 0, true);
-                            if (5 < nTry)
-                                break;
-                            continue;
+                            }
+                            catch (Exception)
+                            {
+                                Logger.WriteLogLine("Read failed, trying again.", 0, true);
+                                Logger.WriteLogLine(string.Format("FUNCTIONNUM:{5}, Guid:[{0}], nDiskInDex[{1}], offset [{2:X}], ImageFile:[{3}], Read Try:[{4}]", m_aivDiskInit.m_strThreadGUID, m_nDiskIndex, u64ChunkOffset, m_aivDiskInit.m_obNewImageInfo.wszImageFileFullPath, nTry, m_aivDiskInit.m_nFuncNum), 0, true);
+                                if (5 < nTry)
+                                    throw;
+                                continue;
                                
-                        }
-                        break;
-                    } while (true);
+                            }
+                            break;
+                        } while (true);
 
-                    // Copies only what is still needed, so the last chunk never runs past the end
-                    // of aryBuffer.
-                    uint nChunk = Math.Min(1048576u, buffSize - nCopied);
-                    Marshal.Copy(m_ptrInt32Read, m_bytesRead, 0, 1);
-                    Marshal.Copy(m_ptrBuffAryRead, aryBuffer, (int)nCopied, (int)nChunk);
-                    nCopied += nChunk;
-                } while (nCopied < buffSize);
-                // Hex dump of reads only at log level exactly 4; writes dump at level 3.
-                if (Logger.m_nLogLevel == 4) Logger.HexDumpLog(aryBuffer, 4, 16);
+                        // Copies only what is still needed, so the last chunk never runs past the end
+                        // of aryBuffer.
+                        uint nChunk = Math.Min(1048576u, buffSize - nCopied);
+                        Marshal.Copy(m_ptrInt32Read, m_bytesRead, 0, 1);
+                        Marshal.Copy(m_ptrBuffAryRead, aryBuffer, (int)nCopied, (int)nChunk);
+                        nCopied += nChunk;
+                    } while (nCopied < buffSize);
+                    // Hex dump of reads only at log level exactly 4; writes dump at level 3.
+                    if (Logger.m_nLogLevel == 4) Logger.HexDumpLog(aryBuffer, 4, 16);
+                }
+                return aryBuffer;
             }
-            // This is to free up the block once out of scope.
-            m_isBlockRead = false;
-            return aryBuffer;
+            finally
+            {
+                // This is to free up the block once out of scope, also when the read throws.
+                Interlocked.Exchange(ref m_isBlockRead, 0);
+            }
         }
 
 
@@ -250,8 +250,7 @@ namespace DiskAccessLibrary
                 Marshal.Copy(data, 0, ptrBuffAry, sizeConvert);
                 
                 int nTry = 0;
-                // Exactly one attempt is made; a failure is logged and the method returns
-                // normally.
+                // Exactly one attempt is made; a failure is logged and passed on to the caller.
                 do
                 {
                     nTry++;
@@ -270,7 +269,10 @@ namespace DiskAccessLibrary
                     {
                         Logger.WriteLogLine(string.Format("Write failed, Exception thrown: [{0}]", e.ToString()), 0, true);
                         Logger.WriteLogLine(string.Format("Guid:[{0}], nDiskInDex[{1}], offset [{2:X}], ImageFile:[{3}], Write Try:[{4}]", m_aivDiskInit.m_strThreadGUID, m_nDiskIndex, u64Offset, m_aivDiskInit.m_obNewImageInfo.wszImageFileFullPath, nTry), 0, true);
-                        break;
+                        Marshal.FreeHGlobal(ptrBuffAry);
+                        Marshal.FreeHGlobal(ptrIntWritten);
+                        m_isBlockwrite = false;
+                        throw;
                     }
                     break;
                 } while (true);

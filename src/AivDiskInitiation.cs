@@ -81,10 +81,11 @@ namespace DiskAccessLibrary
                             // here and is handled by the catch below.
                             string subKey = m_targetRegLocation.Substring(19);
                             RegistryKey myScr1 = Registry.LocalMachine.OpenSubKey(subKey, true);
-                            // Returns null when the key does not exist. The pass is skipped rather
-                            // than creating the key.
+                            // Returns null when the key does not exist. The pass is skipped, after
+                            // the same one-second wait, rather than creating the key.
                             if (myScr1 == null)
                             {
+                                System.Threading.Thread.Sleep(1000);
                                 continue;
                             }
                             string fsNo = string.Format("{0}", fsize);
@@ -136,10 +137,11 @@ namespace DiskAccessLibrary
         public bool InitAivImage(AIVDISKINITPARAM initAivParams, ref String strAixFile)
         {
             // Size of the buffer holding the target name, which the library also uses to return
-            // the task id. It is 50 bytes by default. A name of 51 to 199 characters gets its
-            // length plus 2; for example, a 120-character name gives 122 bytes.
+            // the task id. It is 50 bytes by default. A name of 50 characters or more gets its
+            // length plus 2, so the NUL after it fits; for example, a 120-character name gives
+            // 122 bytes.
             int guidLoc = 50;  
-            if ((initAivParams.strTargetName.Length > 50) && initAivParams.strTargetName.Length < 200)
+            if (initAivParams.strTargetName.Length >= 50)
             {
                 guidLoc = initAivParams.strTargetName.Length + 2;
             }
@@ -192,10 +194,10 @@ namespace DiskAccessLibrary
                     m_imgInfo.wszAIXFolderFullPath, m_imgInfo.wszImageFileFullPath,
                     m_imgInfo.wszAIXFolderFullPath, m_imgInfo.wszNetWorkUserName, "********",
                     m_imgInfo.iProductType, m_imgInfo.iIsReadOnlyMount), LoggingLevel.Verbose, true);
-                // ASCII gives one byte per character, so copying Length bytes moves the whole
-                // name.
-                target = System.Text.Encoding.ASCII.GetBytes(initAivParams.strTargetName);
-                Marshal.Copy(target, 0, unmanagedThreadWritePointer, initAivParams.strTargetName.Length);
+                // ASCII gives one byte per character. The name goes into the cleared buffer, so the
+                // bytes after it end it with a NUL.
+                System.Text.Encoding.ASCII.GetBytes(initAivParams.strTargetName, 0, initAivParams.strTargetName.Length, target, 0);
+                Marshal.Copy(target, 0, unmanagedThreadWritePointer, guidLoc);
                 // This resets only the value sent to the library. initAivParams.bReadOnly still
                 // decides below whether the monitor thread starts.
                 m_imgInfo.iIsReadOnlyMount = false; //need to do this because of an issue with aimage sdk
@@ -205,7 +207,13 @@ namespace DiskAccessLibrary
                 // No library state was created, so m_IsImageOpen stays false and CloseImageFile
                 // will not call the close entry point.
                 if (uiLoadRet != 0)
+                {
+                    Marshal.FreeHGlobal(unmanagedThreadWritePointer);
+                    Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
+                    Marshal.FreeHGlobal(unmanagedThreadReadPointer);
+                    Marshal.FreeHGlobal(unmanagedFileNamePointer);
                     return false;
+                }
             }
             catch (System.Exception e)
             {
@@ -472,8 +480,8 @@ namespace DiskAccessLibrary
         public System.Threading.Thread m_fileMonThread = null;
 
         /// <summary>
-        /// Must run after InitAivImage has succeeded. On an exception the ref arguments are left
-        /// unchanged.
+        /// Must run after InitAivImage has succeeded. On an exception or a failure code the ref
+        /// arguments are left unchanged.
         /// </summary>
         public void GetTotalSector(int nIndexDisk, ushort iDiskOrVol, ref Int64 pnTotalSectors, ref Int64 pnSectorSize)//this needs to occur after the file is ready
         {   
@@ -485,8 +493,11 @@ namespace DiskAccessLibrary
             IntPtr unmanagedThreadDataPointer = Marshal.AllocHGlobal(8);
             try
             {
-                NJGetImageDiskInfo(m_obNewImageInfo, iDiskOrVol, (ushort)nIndexDisk,
-                    unmanagedThreadGUIDPointer, unmanagedThreadDataPointer);
+                // After a failure code the two buffers hold nothing to read, so it takes the
+                // exception path.
+                if (NJGetImageDiskInfo(m_obNewImageInfo, iDiskOrVol, (ushort)nIndexDisk,
+                    unmanagedThreadGUIDPointer, unmanagedThreadDataPointer) != 0)
+                    throw new IOException("NJGetImageDiskInfo returned a failure code");
 
             }
             catch (System.Exception e)
@@ -497,6 +508,8 @@ namespace DiskAccessLibrary
                     m_obNewImageInfo.wszBaseImageFolder, m_obNewImageInfo.wszImageFileFullPath, m_obNewImageInfo.wszNetWorkUserName,
                    m_obNewImageInfo.wszAIXFolderFullPath, m_obNewImageInfo.wszAixNetWorkUserName), LoggingLevel.Verbose, true);
 
+                Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
+                Marshal.FreeHGlobal(unmanagedThreadDataPointer);
                 return;
             }
             // The results are copied out before the buffers are freed.

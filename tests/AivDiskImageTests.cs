@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using DiskAccessLibrary;
 using Xunit;
 
@@ -139,12 +141,84 @@ namespace AivDisk.Tests
         }
 
         [Fact]
-        public void ReadPastTheEndThrows()
+        public void LongTargetNameOpens()
+        {
+            MakeImage(1048576);
+            AIVDISKINITPARAM initAivParams = Parameters(ImagePath, m_folder, true);
+            initAivParams.strTargetName = new string('T', 300);
+            AivDiskInitiation aivDiskInit = new AivDiskInitiation();
+            string strAixFile = "";
+
+            Assert.True(aivDiskInit.InitAivImage(initAivParams, ref strAixFile));
+            m_opened.Add(aivDiskInit);
+        }
+
+        [Fact]
+        public async Task ReadPastTheEndThrowsAndLeavesLaterReadsFree()
         {
             MakeImage(1048576);
             AivDiskImage disk = new AivDiskImage(Mount(), 1, 0);
 
             Assert.Throws<ArgumentOutOfRangeException>(() => disk.ReadSectors(2047, 2));
+            Task<byte[]> read = Task.Run(() => disk.ReadSectors(0, 1));
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(2000)));
+        }
+
+        [Fact]
+        public async Task ConcurrentReadsEachGetTheirOwnSectors()
+        {
+            byte[] data = MakeImage(1048576);
+            AivDiskInitiation aivDiskInit = Mount();
+            AivDiskImage disk = new AivDiskImage(aivDiskInit, 1, 0);
+            AivDiskInitiation.NJReadOneDiskAbsoluteInImage read = aivDiskInit.refReadSecImageBytsLocal;
+            ManualResetEvent firstRead = new ManualResetEvent(false);
+            ManualResetEvent secondRead = new ManualResetEvent(false);
+            // The read of sector 0 holds on to the buffer until sector 1 has been read, or 7 s pass.
+            aivDiskInit.refReadSecImageBytsLocal = (strGuid, bIsDiskOrVolume, iDiskIndex, u64Offset, pBuffer, u32Size, pSize) =>
+            {
+                uint uiRet = read(strGuid, bIsDiskOrVolume, iDiskIndex, u64Offset, pBuffer, u32Size, pSize);
+                if (u64Offset == 0)
+                {
+                    firstRead.Set();
+                    secondRead.WaitOne(7000);
+                }
+                else
+                    secondRead.Set();
+                return uiRet;
+            };
+
+            Task<byte[]> first = Task.Run(() => disk.ReadSectors(0, 1));
+            firstRead.WaitOne();
+            Task<byte[]> second = Task.Run(() => disk.ReadSectors(1, 1));
+
+            Assert.Equal(data.Take(512).ToArray(), await first);
+            Assert.Equal(data.Skip(512).Take(512).ToArray(), await second);
+        }
+
+        [Fact]
+        public async Task NativeReadOrWriteFailureReachesTheCaller()
+        {
+            MakeImage(1048576);
+            AivDiskInitiation aivDiskInit = Mount();
+            AivDiskImage disk = new AivDiskImage(aivDiskInit, 1, 0);
+            AivDiskInitiation.NJWriteOneDiskAbsoluteInImage write = aivDiskInit.reWriteImageBytesLocal;
+            int nReads = 0;
+            aivDiskInit.refReadSecImageBytsLocal = (strGuid, bIsDiskOrVolume, iDiskIndex, u64Offset, pBuffer, u32Size, pSize) =>
+            {
+                nReads++;
+                throw new IOException("read failed");
+            };
+            aivDiskInit.reWriteImageBytesLocal = (strGuid, bIsDiskOrVolume, iDiskIndex, u64Offset, pBuffer, u32Size, pSize) =>
+            {
+                throw new IOException("write failed");
+            };
+
+            Assert.Throws<IOException>(() => disk.ReadSectors(0, 1));
+            Assert.Equal(6, nReads);
+            Assert.Throws<IOException>(() => disk.WriteSectors(0, new byte[512]));
+            aivDiskInit.reWriteImageBytesLocal = write;
+            Task written = Task.Run(() => disk.WriteSectors(0, new byte[512]));
+            Assert.Same(written, await Task.WhenAny(written, Task.Delay(2000)));
         }
     }
 }

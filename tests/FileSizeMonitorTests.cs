@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using DiskAccessLibrary;
@@ -58,6 +59,17 @@ namespace AivDisk.Tests
             Assert.Equal(expected, FileSizeValue());
             disk.ReleaseLock();
             Assert.True(m_aivDiskInit.m_fileMonThread.Join(3000));
+        }
+
+        [Fact]
+        public void MonitorWaitsForAMissingKeyWithoutSpinning()
+        {
+            m_aivDiskInit.m_targetRegLocation += "-missing";
+            Open(false);
+            TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
+            Thread.Sleep(2000);
+
+            Assert.True(Process.GetCurrentProcess().TotalProcessorTime - cpu < TimeSpan.FromSeconds(1));
         }
 
         [Fact]
