@@ -55,10 +55,10 @@ namespace DiskAccessLibrary
              m_ptrInt32Read = Marshal.AllocHGlobal(sizeof(int));
               
             long u64Sector = 0;
-            long u64Size = 0;
+            long u64SectorSize = 0;
             try
             {
-               aivDiskInit.GetTotalSector(nDiskIndex, m_nDiskMountType, ref u64Sector, ref u64Size);
+               aivDiskInit.GetTotalSector(nDiskIndex, m_nDiskMountType, ref u64Sector, ref u64SectorSize);
             }
             catch (Exception)
             {
@@ -67,8 +67,8 @@ namespace DiskAccessLibrary
             
             // Total bytes are sector count times sector size, e.g. 2,097,152 sectors × 512 =
             // 1,073,741,824 bytes (1 GiB).
-            m_size = (long)(u64Sector * u64Size);          
-            m_bytesPerSector = (int)u64Size;
+            m_size = (long)(u64Sector * u64SectorSize);          
+            m_bytesPerSector = (int)u64SectorSize;
 
             // The serial number is taken from the current file time, so each instance gets a new
             // value.
@@ -94,9 +94,9 @@ namespace DiskAccessLibrary
             m_ptrInt32Read = Marshal.AllocHGlobal(sizeof(int));
 
             long u64Sector = 0;
-            long u64Size = 0;
-            aivDiskInit.GetTotalSector(nDiskIndex, m_nDiskMountType, ref u64Sector, ref u64Size);
-            m_size = u64Sector * u64Size;
+            long u64SectorSize = 0;
+            aivDiskInit.GetTotalSector(nDiskIndex, m_nDiskMountType, ref u64Sector, ref u64SectorSize);
+            m_size = u64Sector * u64SectorSize;
             m_bytesPerSector = bytesPerSector;
             m_lSerialNumber = (ulong)DateTime.Now.ToFileTime();
         }

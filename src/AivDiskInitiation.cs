@@ -80,20 +80,20 @@ namespace DiskAccessLibrary
                             // stored location is expected to start with. A shorter string throws
                             // here and is handled by the catch below.
                             string subKey = m_targetRegLocation.Substring(19);
-                            RegistryKey myScr1 = Registry.LocalMachine.OpenSubKey(subKey, true);
+                            RegistryKey regKey = Registry.LocalMachine.OpenSubKey(subKey, true);
                             // Returns null when the key does not exist. The pass is skipped, after
                             // the same one-second wait, rather than creating the key.
-                            if (myScr1 == null)
+                            if (regKey == null)
                             {
                                 System.Threading.Thread.Sleep(1000);
                                 continue;
                             }
-                            string fsNo = string.Format("{0}", fsize);
+                            string strFileSize = string.Format("{0}", fsize);
                             // The value name carries the slot number and the length is stored as a
                             // decimal string. For example, slot 3 and a 1 MiB file give FileSize3
                             // = "1048576".
-                            myScr1.SetValue(string.Format("FileSize{0}", m_FileNuminReg), fsNo);
-                            myScr1.Close();
+                            regKey.SetValue(string.Format("FileSize{0}", m_FileNuminReg), strFileSize);
+                            regKey.Close();
 
                         }
                         catch (Exception)
@@ -140,16 +140,16 @@ namespace DiskAccessLibrary
             // the task id. It is 50 bytes by default. A name of 50 characters or more gets its
             // length plus 2, so the NUL after it fits; for example, a 120-character name gives
             // 122 bytes.
-            int guidLoc = 50;  
+            int nGuidBufferSize = 50;  
             if (initAivParams.strTargetName.Length >= 50)
             {
-                guidLoc = initAivParams.strTargetName.Length + 2;
+                nGuidBufferSize = initAivParams.strTargetName.Length + 2;
             }
             // 8 bytes each for the reserved and unused pointers. 4096 bytes for the returned file
             // name, which holds up to 2048 UTF-16 characters.
-            IntPtr unmanagedThreadGUIDPointer = Marshal.AllocHGlobal(8);
+            IntPtr unmanagedReservePointer = Marshal.AllocHGlobal(8);
             IntPtr unmanagedThreadReadPointer = Marshal.AllocHGlobal(8);
-            IntPtr unmanagedThreadWritePointer = Marshal.AllocHGlobal(guidLoc );
+            IntPtr unmanagedTaskGuidPointer = Marshal.AllocHGlobal(nGuidBufferSize );
             IntPtr unmanagedFileNamePointer = Marshal.AllocHGlobal(4096);
             
             m_imgInfo.wszBaseImageFolder = initAivParams.strBaseFolder;
@@ -183,7 +183,7 @@ namespace DiskAccessLibrary
             // Kept in a field so the delegate stays reachable for as long as this object does. The
             // native side holds only the function pointer, which does not keep the delegate alive.
             refCallBack = new SetFunctionPointerCallBack(SetFunctionPointer);
-            byte[] target = new byte[guidLoc];
+            byte[] target = new byte[nGuidBufferSize];
             byte[] stringbuffer = new byte[4096];
             Array.Clear(target, 0, target.Length);
             try
@@ -197,19 +197,19 @@ namespace DiskAccessLibrary
                 // ASCII gives one byte per character. The name goes into the cleared buffer, so the
                 // bytes after it end it with a NUL.
                 System.Text.Encoding.ASCII.GetBytes(initAivParams.strTargetName, 0, initAivParams.strTargetName.Length, target, 0);
-                Marshal.Copy(target, 0, unmanagedThreadWritePointer, guidLoc);
+                Marshal.Copy(target, 0, unmanagedTaskGuidPointer, nGuidBufferSize);
                 // This resets only the value sent to the library. initAivParams.bReadOnly still
                 // decides below whether the monitor thread starts.
                 m_imgInfo.iIsReadOnlyMount = false; //need to do this because of an issue with aimage sdk
-                uint uiLoadRet = NJInitializeImageParameter(m_imgInfo, unmanagedThreadWritePointer,
+                uint uiLoadRet = NJInitializeImageParameter(m_imgInfo, unmanagedTaskGuidPointer,
                     unmanagedFileNamePointer, Marshal.GetFunctionPointerForDelegate(refCallBack),
-                    unmanagedThreadGUIDPointer);
+                    unmanagedReservePointer);
                 // No library state was created, so m_IsImageOpen stays false and CloseImageFile
                 // will not call the close entry point.
                 if (uiLoadRet != 0)
                 {
-                    Marshal.FreeHGlobal(unmanagedThreadWritePointer);
-                    Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
+                    Marshal.FreeHGlobal(unmanagedTaskGuidPointer);
+                    Marshal.FreeHGlobal(unmanagedReservePointer);
                     Marshal.FreeHGlobal(unmanagedThreadReadPointer);
                     Marshal.FreeHGlobal(unmanagedFileNamePointer);
                     return false;
@@ -219,8 +219,8 @@ namespace DiskAccessLibrary
             {
                 Logger.WriteLogLine("**EXCEPTION FATAL ERROR** thrown at NJInitializeImageParameter", LoggingLevel.Verbose, true);
                 Logger.WriteLogLine("**" + e.ToString(), LoggingLevel.Verbose, true);
-                Marshal.FreeHGlobal(unmanagedThreadWritePointer);
-                Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
+                Marshal.FreeHGlobal(unmanagedTaskGuidPointer);
+                Marshal.FreeHGlobal(unmanagedReservePointer);
                 Marshal.FreeHGlobal(unmanagedThreadReadPointer);
                 Marshal.FreeHGlobal(unmanagedFileNamePointer);
                 return false;
@@ -231,17 +231,17 @@ namespace DiskAccessLibrary
 
             Array.Clear(stringbuffer, 0, stringbuffer.Length);
 
-            target = new byte[guidLoc];
+            target = new byte[nGuidBufferSize];
             // The library writes the task id into the same buffer that carried the target name.
             // Only the first 36 bytes are taken, the length of a GUID in its hyphenated text form.
-            Marshal.Copy(unmanagedThreadWritePointer, target, 0, 50);
+            Marshal.Copy(unmanagedTaskGuidPointer, target, 0, 50);
             Marshal.Copy(unmanagedFileNamePointer, stringbuffer, 0, 4096);
             m_strThreadGUID = System.Text.Encoding.ASCII.GetString(target, 0, 36);
             // The returned file name is UTF-16. Everything after the first NUL is padding and is
             // cut off next.
             m_fileToMonitor = System.Text.Encoding.Unicode.GetString(stringbuffer, 0, 4096);
-            string stringtoStrip = m_fileToMonitor.Substring(0, m_fileToMonitor.IndexOf('\0'));//get rid of the 0 char
-            Logger.WriteLogLine(String.Format("Aix file information :{0}", stringtoStrip), LoggingLevel.Verbose, true);
+            string strAixFileName = m_fileToMonitor.Substring(0, m_fileToMonitor.IndexOf('\0'));//get rid of the 0 char
+            Logger.WriteLogLine(String.Format("Aix file information :{0}", strAixFileName), LoggingLevel.Verbose, true);
             m_fileToMonitor = m_fileToMonitor.Substring(0, m_fileToMonitor.IndexOf('\0'));//get rid of the 0 char
             Logger.WriteLogLine(String.Format("Monitor file information :{0}", m_fileToMonitor), LoggingLevel.Verbose, true);
             // Chooses which of the 48 exported read/write pairs this instance uses. A value
@@ -455,11 +455,11 @@ namespace DiskAccessLibrary
 
             // All four buffers are released after their contents have been copied into managed
             // strings above.
-            Marshal.FreeHGlobal(unmanagedThreadWritePointer);
-            Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
+            Marshal.FreeHGlobal(unmanagedTaskGuidPointer);
+            Marshal.FreeHGlobal(unmanagedReservePointer);
             Marshal.FreeHGlobal(unmanagedThreadReadPointer);
             Marshal.FreeHGlobal(unmanagedFileNamePointer);
-            strAixFile = stringtoStrip;
+            strAixFile = strAixFileName;
             return true;
         }
 
@@ -488,15 +488,15 @@ namespace DiskAccessLibrary
             // One-element arrays so Marshal.Copy can read the 64-bit count and the 32-bit size out
             // of the unmanaged buffers.
             Int64[] qwDiskTotalSectorSize = new Int64[1];
-            int[] nGuidPointer = new int[1];
-            IntPtr unmanagedThreadGUIDPointer = Marshal.AllocHGlobal(8);
-            IntPtr unmanagedThreadDataPointer = Marshal.AllocHGlobal(8);
+            int[] nSectorSize = new int[1];
+            IntPtr unmanagedTotalSectorsPointer = Marshal.AllocHGlobal(8);
+            IntPtr unmanagedSectorSizePointer = Marshal.AllocHGlobal(8);
             try
             {
                 // After a failure code the two buffers hold nothing to read, so it takes the
                 // exception path.
                 if (NJGetImageDiskInfo(m_obNewImageInfo, iDiskOrVol, (ushort)nIndexDisk,
-                    unmanagedThreadGUIDPointer, unmanagedThreadDataPointer) != 0)
+                    unmanagedTotalSectorsPointer, unmanagedSectorSizePointer) != 0)
                     throw new IOException("NJGetImageDiskInfo returned a failure code");
 
             }
@@ -508,18 +508,18 @@ namespace DiskAccessLibrary
                     m_obNewImageInfo.wszBaseImageFolder, m_obNewImageInfo.wszImageFileFullPath, m_obNewImageInfo.wszNetWorkUserName,
                    m_obNewImageInfo.wszAIXFolderFullPath, m_obNewImageInfo.wszAixNetWorkUserName), LoggingLevel.Verbose, true);
 
-                Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
-                Marshal.FreeHGlobal(unmanagedThreadDataPointer);
+                Marshal.FreeHGlobal(unmanagedTotalSectorsPointer);
+                Marshal.FreeHGlobal(unmanagedSectorSizePointer);
                 return;
             }
             // The results are copied out before the buffers are freed.
-            Marshal.Copy(unmanagedThreadGUIDPointer, qwDiskTotalSectorSize, 0, 1);
-            Marshal.Copy(unmanagedThreadDataPointer, nGuidPointer, 0, 1);
-            Marshal.FreeHGlobal(unmanagedThreadGUIDPointer);
-            Marshal.FreeHGlobal(unmanagedThreadDataPointer);
+            Marshal.Copy(unmanagedTotalSectorsPointer, qwDiskTotalSectorSize, 0, 1);
+            Marshal.Copy(unmanagedSectorSizePointer, nSectorSize, 0, 1);
+            Marshal.FreeHGlobal(unmanagedTotalSectorsPointer);
+            Marshal.FreeHGlobal(unmanagedSectorSizePointer);
             pnTotalSectors = qwDiskTotalSectorSize[0];
             // The 32-bit sector size widens into the 64-bit ref argument.
-            pnSectorSize = nGuidPointer[0];
+            pnSectorSize = nSectorSize[0];
             Logger.WriteLogLine(String.Format("NJGetImageDiskInfo (Disk Index[{3}])returns u64DiskTotalSectorSize[{0:X}], u32SectorSize[{1:X}] totalSize[{2:X}]",
                     pnTotalSectors, pnSectorSize, pnTotalSectors * pnSectorSize, nIndexDisk), LoggingLevel.Verbose, true);
             // Integer division truncates. For example, 209715200 sectors * 512 bytes =
