@@ -42,7 +42,7 @@ namespace DiskAccessLibrary
         /// </summary>
         public AivDiskImage(AivDiskInitiation aivDiskInit, ushort iDiskMntType, int nDiskIndex, bool isReadOnly) : base(aivDiskInit.m_imgInfo.wszImageFileFullPath, false)
         {
-            Logger.WriteLogLine(string.Format("Initializing AivDiskImage with,  Disk[{0}]: MntType[{1}]: ReadOnly[{2}]", (object) nDiskIndex, (object) iDiskMntType, (object) isReadOnly), 0, true);            
+            Logger.WriteLogLine(string.Format("Initializing AivDiskImage with,  Disk[{0}]: MntType[{1}]: ReadOnly[{2}]", nDiskIndex, iDiskMntType, isReadOnly), 0, true);            
             
             bDestroyingDisk = false;
              m_aivDiskInit = aivDiskInit;
@@ -67,13 +67,13 @@ namespace DiskAccessLibrary
             
             // Total bytes are sector count times sector size, e.g. 2,097,152 sectors × 512 =
             // 1,073,741,824 bytes (1 GiB).
-            m_size = (long)(u64Sector * u64SectorSize);          
+            m_size = u64Sector * u64SectorSize;          
             m_bytesPerSector = (int)u64SectorSize;
 
             // The serial number is taken from the current file time, so each instance gets a new
             // value.
             m_lSerialNumber = (ulong)DateTime.Now.ToFileTime();
-            Logger.WriteLogLine(string.Format("Setting disk serial number to [{0}]", (object)m_lSerialNumber), 0, true);
+            Logger.WriteLogLine(string.Format("Setting disk serial number to [{0}]", m_lSerialNumber), 0, true);
         }
 
         public AivDiskImage(AivDiskInitiation aivDiskInit, ushort iDiskMntType, int nDiskIndex, int bytesPerSector) : this(aivDiskInit, iDiskMntType, nDiskIndex, bytesPerSector, false)

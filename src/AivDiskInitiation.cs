@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using DiskAccessLibrary;
 using Utilities;
 using Microsoft.Win32;
 
@@ -145,10 +144,9 @@ namespace DiskAccessLibrary
             {
                 nGuidBufferSize = initAivParams.strTargetName.Length + 2;
             }
-            // 8 bytes each for the reserved and unused pointers. 4096 bytes for the returned file
+            // 8 bytes for the reserved pointer. 4096 bytes for the returned file
             // name, which holds up to 2048 UTF-16 characters.
             IntPtr unmanagedReservePointer = Marshal.AllocHGlobal(8);
-            IntPtr unmanagedThreadReadPointer = Marshal.AllocHGlobal(8);
             IntPtr unmanagedTaskGuidPointer = Marshal.AllocHGlobal(nGuidBufferSize );
             IntPtr unmanagedFileNamePointer = Marshal.AllocHGlobal(4096);
             
@@ -210,7 +208,6 @@ namespace DiskAccessLibrary
                 {
                     Marshal.FreeHGlobal(unmanagedTaskGuidPointer);
                     Marshal.FreeHGlobal(unmanagedReservePointer);
-                    Marshal.FreeHGlobal(unmanagedThreadReadPointer);
                     Marshal.FreeHGlobal(unmanagedFileNamePointer);
                     return false;
                 }
@@ -221,7 +218,6 @@ namespace DiskAccessLibrary
                 Logger.WriteLogLine("**" + e.ToString(), LoggingLevel.Verbose, true);
                 Marshal.FreeHGlobal(unmanagedTaskGuidPointer);
                 Marshal.FreeHGlobal(unmanagedReservePointer);
-                Marshal.FreeHGlobal(unmanagedThreadReadPointer);
                 Marshal.FreeHGlobal(unmanagedFileNamePointer);
                 return false;
             }
@@ -446,18 +442,17 @@ namespace DiskAccessLibrary
             // Only writable mounts grow the aix file, so only they start the size monitor.
             if (!initAivParams.bReadOnly)
             {
-                Logger.WriteLogLine(String.Format(" Setting up file monitor {0}", String.Format("ThreadGetFileSize")), LoggingLevel.Verbose, true); 
+                Logger.WriteLogLine(" Setting up file monitor ThreadGetFileSize", LoggingLevel.Verbose, true); 
                 // Must be true before the thread starts, or the loop exits on its first check.
                 m_bMonitorFile = true;
                 m_fileMonThread = new System.Threading.Thread(new System.Threading.ThreadStart(ThreadGetFileSize));
                 m_fileMonThread.Start();
             }
 
-            // All four buffers are released after their contents have been copied into managed
+            // All three buffers are released after their contents have been copied into managed
             // strings above.
             Marshal.FreeHGlobal(unmanagedTaskGuidPointer);
             Marshal.FreeHGlobal(unmanagedReservePointer);
-            Marshal.FreeHGlobal(unmanagedThreadReadPointer);
             Marshal.FreeHGlobal(unmanagedFileNamePointer);
             strAixFile = strAixFileName;
             return true;
