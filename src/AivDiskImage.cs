@@ -51,7 +51,7 @@ namespace DiskAccessLibrary
              m_bIsReadOnly = isReadOnly;
 
              m_bytesRead = new int[1];
-             m_ptrBuffAryRead = Marshal.AllocHGlobal(1048576);              
+             m_ptrBuffAryRead = Marshal.AllocHGlobal(AivDiskInitiation.m_databuffSize);              
              m_ptrInt32Read = Marshal.AllocHGlobal(sizeof(int));
               
             long u64Sector = 0;
@@ -90,7 +90,7 @@ namespace DiskAccessLibrary
 
 
             m_bytesRead = new int[1];
-            m_ptrBuffAryRead = Marshal.AllocHGlobal(1048576);
+            m_ptrBuffAryRead = Marshal.AllocHGlobal(AivDiskInitiation.m_databuffSize);
             m_ptrInt32Read = Marshal.AllocHGlobal(sizeof(int));
 
             long u64Sector = 0;
@@ -131,7 +131,7 @@ namespace DiskAccessLibrary
 
         public override byte[] ReadSectors(long sectorIndex, int sectorCount)
         {
-            // write block until to make sure disk collision won't happen
+            // read block until to make sure disk collision won't happen
             // Waits for another read to finish, since all reads share one unmanaged buffer; the
             // flag is taken in one step, so two reads never both see it free.
             while (Interlocked.CompareExchange(ref m_isBlockRead, 1, 0) != 0)
@@ -169,11 +169,11 @@ namespace DiskAccessLibrary
                             try
                             {
                                 if (Logger.m_nLogLevel >= 2) 
-                                    Logger.WriteLogLine(string.Format("--Read Block: DiskIndex[{5}], taskGuid[{6}],SectorIndex[0x{0:X}], SectorCount[0x{1:X}], u64OffsetBytes[0x{2:X}], SizeBytes[0x{3:X}], didReadBytes[0x{4:X}]", sectorIndex, sectorCount, u64ChunkOffset, 1048576, m_bytesRead[0], m_nDiskIndex,m_aivDiskInit.m_strThreadGUID), 2, true);
+                                    Logger.WriteLogLine(string.Format("--Read Block: DiskIndex[{5}], taskGuid[{6}],SectorIndex[0x{0:X}], SectorCount[0x{1:X}], u64OffsetBytes[0x{2:X}], SizeBytes[0x{3:X}], didReadBytes[0x{4:X}]", sectorIndex, sectorCount, u64ChunkOffset, AivDiskInitiation.m_databuffSize, m_bytesRead[0], m_nDiskIndex,m_aivDiskInit.m_strThreadGUID), 2, true);
 
                                 // The native call is always asked for a full 1 MiB; only the remaining
                                 // part is copied out below.
-                                m_aivDiskInit.refReadSecImageBytsLocal(m_aivDiskInit.m_strThreadGUID, m_nDiskMountType, m_nDiskIndex, u64ChunkOffset, m_ptrBuffAryRead, 1048576u, m_ptrInt32Read);
+                                m_aivDiskInit.refReadSecImageBytsLocal(m_aivDiskInit.m_strThreadGUID, m_nDiskMountType, m_nDiskIndex, u64ChunkOffset, m_ptrBuffAryRead, (uint)AivDiskInitiation.m_databuffSize, m_ptrInt32Read);
 
                                 if (Logger.m_nLogLevel >= 2) Logger.WriteLogLine("--finish read", 2, true);                                                
 
@@ -192,7 +192,7 @@ namespace DiskAccessLibrary
 
                         // Copies only what is still needed, so the last chunk never runs past the end
                         // of aryBuffer.
-                        uint nChunk = Math.Min(1048576u, buffSize - nCopied);
+                        uint nChunk = Math.Min((uint)AivDiskInitiation.m_databuffSize, buffSize - nCopied);
                         Marshal.Copy(m_ptrInt32Read, m_bytesRead, 0, 1);
                         Marshal.Copy(m_ptrBuffAryRead, aryBuffer, (int)nCopied, (int)nChunk);
                         nCopied += nChunk;
